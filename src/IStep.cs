@@ -1,0 +1,8 @@
+namespace TaltaVik
+{
+    internal interface IStep
+    {
+        bool CheckValid();
+        bool Skip();
+    }
+}
