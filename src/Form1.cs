@@ -135,6 +135,9 @@ namespace TaltaVik
             panel1.SuspendLayout();
             panel1.Controls.Clear();
             panel1.Controls.Add(this.steps[stepIndex] as Control);
+            // Shown anew each time, so a page's VisibleChanged handler sees the current settings.
+            (this.steps[stepIndex] as Control).Hide();
+            (this.steps[stepIndex] as Control).Show();
             panel1.ResumeLayout();
 
 
