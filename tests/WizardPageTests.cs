@@ -77,6 +77,32 @@ namespace TaltaVik.Tests
         }
 
         [Fact]
+        public void WizardStaysWithoutAChoiceAndGoingBackFromAnUpdateShowsTheUpdate()
+        {
+            var folder = Stand.EnterNewFolder();
+            Directory.CreateDirectory(Path.Combine(folder, "PBS"));
+            File.WriteAllText(Path.Combine(folder, "PBS", AppConstants.PBSApplicationFilename), "");
+            using var form = new Form1();
+            form.Show();
+            var next = Stand.Find<Button>(form, "nextButton");
+            Control Page() => Stand.Find<Panel>(form, "panel1").Controls[0];
+
+            next.PerformClick();
+            next.PerformClick();
+            Assert.IsType<QuestionSetupPage>(Page());
+            Stand.Find<CheckBox>(form, "pbsCheckBox").Checked = true;
+            next.PerformClick();
+            Stand.Find<TextBox>(form, "folderTextBox").Text = folder;
+            next.PerformClick();
+            Assert.IsType<ExecuteSetupPage>(Page());
+            Stand.Find<Button>(form, "backButton").PerformClick();
+            Stand.Find<Button>(form, "backButton").PerformClick();
+
+            Assert.Equal("Επανενημέρωση εφαρμογής ES1 Accounting Suite", Stand.Find<CheckBox>(form, "pbsCheckBox").Text);
+            Assert.False(Stand.Find<CheckBox>(form, "newSQLCheckBox").Enabled);
+        }
+
+        [Fact]
         public void Job4_ServerPageShowsForAnExistingServerAndItsValuesReachTheConnectionString()
         {
             var settings = new UISettings();
