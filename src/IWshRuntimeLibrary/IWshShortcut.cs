@@ -16,14 +16,22 @@ namespace IWshRuntimeLibrary
         [DispId(0)]
         string FullName { [return: MarshalAs(UnmanagedType.BStr)] [DispId(0)] get; }
 
+        void _VtblGap1_2();
+
         [DispId(1001)]
         string Description { [DispId(1001)][return: MarshalAs(UnmanagedType.BStr)] get; [DispId(1001)][param: In][param: MarshalAs(UnmanagedType.BStr)] set; }
+
+        void _VtblGap2_5();
 
         [DispId(1005)]
         string TargetPath { [DispId(1005)][return: MarshalAs(UnmanagedType.BStr)] get; [DispId(1005)][param: In][param: MarshalAs(UnmanagedType.BStr)] set; }
 
+        void _VtblGap3_2();
+
         [DispId(1007)]
         string WorkingDirectory { [DispId(1007)][return: MarshalAs(UnmanagedType.BStr)] get; [DispId(1007)][param: In][param: MarshalAs(UnmanagedType.BStr)] set; }
+
+        void _VtblGap4_1();
 
         [DispId(2001)]
         void Save();

@@ -27,6 +27,15 @@ namespace IWshRuntimeLibrary
 
             public string WorkingDirectory { get; set; }
 
+            // The interface's vtable gaps stand for the shortcut members that the program doesn't call.
+            public void _VtblGap1_2() { }
+
+            public void _VtblGap2_5() { }
+
+            public void _VtblGap3_2() { }
+
+            public void _VtblGap4_1() { }
+
             public void Save()
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(FullName));
