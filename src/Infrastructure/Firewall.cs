@@ -6,7 +6,7 @@ namespace TaltaVik.Infrastructure
     internal static class Firewall
     {
         private static string instanceName = "Ixmerix";
-        private static string sqlServrPath = @"C:\Program Files\Microsoft SQL Server\MSSQL16.SQLEXPRESS\MSSQL\Binn\sqlservr.exe";
+        private static string sqlServrPath = $@"C:\Program Files\Microsoft SQL Server\MSSQL16.{instanceName}\MSSQL\Binn\sqlservr.exe";
 
         public static void AddRulesSQL(IMessageNotifier messageNotifier)
         {
