@@ -36,6 +36,21 @@ namespace TaltaVik.Tests
         }
 
         [Fact]
+        public async Task AServiceThatCannotBeCreatedFailsTheJob()
+        {
+            Stand.UseUpdateServer();
+            var work = Stand.EnterNewFolder();
+            Environment.SetEnvironmentVariable("SERVICES_DIR", Path.Combine(work, "services"));
+            Directory.CreateDirectory(Path.Combine(work, "services"));
+            File.WriteAllText(Path.Combine(work, "services", "obtavelAPS.Server"), "state=stopped\n");
+            var context = new SharedContext();
+
+            Assert.Equal(JobStatus.Failed, await new ApplicationServerJob().ExecuteAsync(context, new RecordingNotifier()));
+
+            Assert.StartsWith("Service creation error: ", context.FailedMessage);
+        }
+
+        [Fact]
         public async Task ANonEmptyTargetFolderIsRefusedBeforeAnyDownload()
         {
             Stand.UseUpdateServer();

@@ -94,7 +94,7 @@ namespace TaltaVik.Jobs
 
             try
             {
-                Process proc = new Process()
+                using Process proc = new Process()
                 {
                     StartInfo =
                         {
@@ -108,6 +108,8 @@ namespace TaltaVik.Jobs
 
                 proc.Start();
                 proc.WaitForExit();
+                if (proc.ExitCode != 0)
+                    throw new Exception("sc.exe exit code " + proc.ExitCode);
                 messageNotifier.Notify(_jobDescription, "Service created successfully");
             }
             catch (System.Exception ex)
@@ -119,7 +121,7 @@ namespace TaltaVik.Jobs
 
             try
             {
-                Process proc = new Process()
+                using Process proc = new Process()
                 {
                     StartInfo =
                         {
