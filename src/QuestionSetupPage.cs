@@ -73,7 +73,9 @@ namespace TaltaVik
         {
             if (sett.PBS || sett.PBSUpdate)
             {
+                pbsCheckBox.CheckedChanged -= new EventHandler(pbsCheckBox_CheckedChanged);
                 pbsCheckBox.Checked = true;
+                pbsCheckBox.CheckedChanged += new EventHandler(pbsCheckBox_CheckedChanged);
 
                 if (sett.PBSUpdate)
                 {

@@ -103,6 +103,19 @@ namespace TaltaVik.Tests
         }
 
         [Fact]
+        public void AnUpdateFromTheFolderPageKeepsItsUpdateWhenTheOptionsPageShowsUnchecked()
+        {
+            var settings = new UISettings { PBSUpdate = true };
+            var page = new QuestionSetupPage(settings);
+
+            page.Hide();
+            page.Show();
+
+            Assert.True(settings.PBSUpdate);
+            Assert.Equal("Επανενημέρωση εφαρμογής ES1 Accounting Suite", Stand.Find<CheckBox>(page, "pbsCheckBox").Text);
+        }
+
+        [Fact]
         public void Job4_ServerPageShowsForAnExistingServerAndItsValuesReachTheConnectionString()
         {
             var settings = new UISettings();
