@@ -17,6 +17,9 @@ namespace TaltaVik.Tests
         {
             Stand.UseUpdateServer();
             Stand.EnterNewFolder();
+            // An earlier run that stopped before the database was created left its script behind.
+            Directory.CreateDirectory(AppConstants.TemporaryFolder);
+            File.WriteAllText(Path.Combine(AppConstants.TemporaryFolder, AppConstants.DBScriptFileSql), "SELECT 1;");
             using var server = new SqlServerStandIn();
             var context = new SharedContext { ConnectionString = server.ConnectionString() };
             var notifier = new RecordingNotifier();

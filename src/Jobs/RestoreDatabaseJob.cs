@@ -54,6 +54,8 @@ namespace TaltaVik.Jobs
 
 				messageNotifier.Notify(_jobDescription, "Αποσυμπίεση αρχείων");
 				var path = AppConstants.TemporaryFolder;
+				if (File.Exists(Path.Combine(path, AppConstants.DBScriptFileSql)))
+					File.Delete(Path.Combine(path, AppConstants.DBScriptFileSql));
 				ZipFile.ExtractToDirectory(filePath, path, Encoding.GetEncoding(737));
 
 				using var connection = new SqlConnection(context.ConnectionString);
