@@ -22,7 +22,10 @@ namespace TaltaVik.Infrastructure
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Η λήψη της παραμετροποίησης απέτυχε. (" + ex.Message + ")", "Μήνυμα εγκατάστασης", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
             string path = "TaltaVik.xml";
             if (!File.Exists(path))
             {
