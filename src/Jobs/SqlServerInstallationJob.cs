@@ -38,7 +38,7 @@ namespace TaltaVik.Jobs
 					file = AppConstants.SqlInstallFile;
 				}
 
-				var p = new Process();
+				using var p = new Process();
 				p.StartInfo.FileName = file;
 				p.StartInfo.Arguments = "/Q /ACTION=Install /FEATURES=SQLEngine /INSTANCENAME=Ixmerix /SECURITYMODE=SQL /SAPWD=\"SA_PASSWORD_PLACEHOLDER\" /SQLSVCACCOUNT=\"NT AUTHORITY\\NETWORK SERVICE\" /SQLSYSADMINACCOUNTS=\"BUILTIN\\ADMINISTRATORS\" /TCPENABLED=1 /IACCEPTSQLSERVERLICENSETERMS";
 				p.StartInfo.UseShellExecute = false;
