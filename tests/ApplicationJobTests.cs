@@ -12,7 +12,7 @@ namespace TaltaVik.Tests
     public class ApplicationJobTests
     {
         [Fact]
-        public async Task Job5_InstallDownloadsUnzipsAndPutsTheShortcutOnTheDesktop()
+        public async Task InstallDownloadsUnzipsAndPutsTheShortcutOnTheDesktop()
         {
             Stand.UseUpdateServer();
             var folder = Stand.EnterNewFolder();
@@ -29,7 +29,7 @@ namespace TaltaVik.Tests
         }
 
         [Fact]
-        public async Task Job6_UpdateStopsTheRunningApplicationAndUnzipsOverIt()
+        public async Task UpdateStopsTheRunningApplicationAndUnzipsOverIt()
         {
             Stand.UseUpdateServer();
             var folder = Stand.EnterNewFolder();

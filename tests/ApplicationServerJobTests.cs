@@ -13,7 +13,7 @@ namespace TaltaVik.Tests
         private const string Folder = "Ixmerix Application Server";
 
         [Fact]
-        public async Task Job9_UnzipsTheServerAndCreatesAndStartsItsService()
+        public async Task UnzipsTheServerAndCreatesAndStartsItsService()
         {
             Stand.UseUpdateServer();
             var work = Stand.EnterNewFolder();

@@ -13,7 +13,7 @@ namespace TaltaVik.Tests
     public class DatabaseJobTests
     {
         [Fact]
-        public async Task Job8_CreatesTheDatabaseAndRunsEveryChunkOfTheScript()
+        public async Task CreatesTheDatabaseAndRunsEveryChunkOfTheScript()
         {
             Stand.UseUpdateServer();
             Stand.EnterNewFolder();
@@ -78,7 +78,7 @@ namespace TaltaVik.Tests
         }
 
         [Fact]
-        public async Task Job7_NewInstanceIsInstalledRegisteredAndAnswers()
+        public async Task NewInstanceIsInstalledRegisteredAndAnswers()
         {
             Stand.UseUpdateServer();
             Stand.EnterNewFolder();
@@ -114,7 +114,7 @@ namespace TaltaVik.Tests
         }
 
         [Fact]
-        public async Task Job10_OptionsNameThisMachineAsTheApplicationServer()
+        public async Task OptionsNameThisMachineAsTheApplicationServer()
         {
             var folder = Stand.EnterNewFolder();
             Directory.CreateDirectory(Path.Combine(folder, "PBS"));

@@ -17,7 +17,7 @@ namespace TaltaVik.Tests
         }
 
         [Fact]
-        public void Job1_TheProfileNamedByTheFirstArgumentSetsTheDownloadsAndTheStartPageVersion()
+        public void TheProfileNamedByTheFirstArgumentSetsTheDownloadsAndTheStartPageVersion()
         {
             Stand.EnterNewFolder();
             File.WriteAllText(AppConstants.SetupXml, "<data>" + Profile("default", "1.0", "one.zip") + Profile("second", "2.5", "two.zip") + "</data>");
@@ -35,7 +35,7 @@ namespace TaltaVik.Tests
         }
 
         [Fact]
-        public void Job2_AtLeastOneChoiceAndTheTwoSqlServerChoicesExcludeEachOther()
+        public void AtLeastOneChoiceAndTheTwoSqlServerChoicesExcludeEachOther()
         {
             var settings = new UISettings();
             var page = new QuestionSetupPage(settings);
@@ -52,7 +52,7 @@ namespace TaltaVik.Tests
         }
 
         [Fact]
-        public void Job3_FolderPageShowsForTheApplicationAndAnExistingInstallationMeansUpdate()
+        public void FolderPageShowsForTheApplicationAndAnExistingInstallationMeansUpdate()
         {
             var settings = new UISettings { PBSFolder = "" };
             var page = new PBSPage(settings);
@@ -116,7 +116,7 @@ namespace TaltaVik.Tests
         }
 
         [Fact]
-        public void Job4_ServerPageShowsForAnExistingServerAndItsValuesReachTheConnectionString()
+        public void ServerPageShowsForAnExistingServerAndItsValuesReachTheConnectionString()
         {
             var settings = new UISettings();
             var page = new NewInstanceSQL(settings);
@@ -138,7 +138,7 @@ namespace TaltaVik.Tests
         }
 
         [Fact]
-        public void Job11_ProgressPageLogsEachMessageWithItsJob()
+        public void ProgressPageLogsEachMessageWithItsJob()
         {
             var page = new ExecuteSetupPage(new UISettings());
             page.Notify("Εφαρμογή", "Έναρξη λήψης εφαρμογής");
@@ -148,7 +148,7 @@ namespace TaltaVik.Tests
         }
 
         [Fact]
-        public void Job12_FinishPageShowsTheCollectedErrorOrItsEndText()
+        public void FinishPageShowsTheCollectedErrorOrItsEndText()
         {
             var settings = new UISettings();
             var page = new FinishPage(settings);
