@@ -13,12 +13,12 @@ namespace TaltaVik.Infrastructure
         {
             try
             {
-                if (!File.Exists("TaltaVik.xml"))
+                if (!File.Exists(AppConstants.SetupXml))
                 {
                     using (WebClient client = new WebClient())
                     {
                         if (!Directory.Exists(AppConstants.TemporaryFolder)) Directory.CreateDirectory(AppConstants.TemporaryFolder);
-                        client.DownloadFile(new Uri(AppConstants.XmlUrl), Path.Combine(AppConstants.TemporaryFolder, "TaltaVik.xml"));
+                        client.DownloadFile(new Uri(AppConstants.XmlUrl), Path.Combine(AppConstants.TemporaryFolder, AppConstants.SetupXml));
                     }
                 }
             }
@@ -26,10 +26,10 @@ namespace TaltaVik.Infrastructure
             {
                 MessageBox.Show("Η λήψη της παραμετροποίησης απέτυχε. (" + ex.Message + ")", "Μήνυμα εγκατάστασης", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
-            string path = "TaltaVik.xml";
+            string path = AppConstants.SetupXml;
             if (!File.Exists(path))
             {
-                path = Path.Combine(AppConstants.TemporaryFolder, "TaltaVik.xml");
+                path = Path.Combine(AppConstants.TemporaryFolder, AppConstants.SetupXml);
                 if (!File.Exists(path)) return;
             }
             string taltaVik = "default";
