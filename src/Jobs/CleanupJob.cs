@@ -32,9 +32,9 @@ namespace TaltaVik.Jobs
                     }
                 }
 
-                if (Directory.Exists("SQLEXPR_x64_ENU"))
+                if (Directory.Exists(AppConstants.SqlTempFolder))
                 {
-                    Directory.Delete("SQLEXPR_x64_ENU", true);
+                    Directory.Delete(AppConstants.SqlTempFolder, true);
                 }
             }
             catch

@@ -27,7 +27,7 @@ namespace TaltaVik.Jobs
                 WshShell shell = new WshShell();
                 IWshShortcut shortCut = (IWshShortcut)shell.CreateShortcut(shortcutFile);
                 shortCut.Description = "PBS";
-                shortCut.TargetPath = Path.Combine(ifrFolder, "PBS.exe");
+                shortCut.TargetPath = Path.Combine(ifrFolder, AppConstants.PBSApplicationFilename);
                 shortCut.WorkingDirectory = ifrFolder;
                 shortCut.Save();
             }

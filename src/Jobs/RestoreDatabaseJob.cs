@@ -132,15 +132,15 @@ namespace TaltaVik.Jobs
 
 		public static IEnumerable<string> ReadFileInChunks()
 		{
-			var filePath = "ixmerix_create_script.sql";
+			var filePath = AppConstants.DBScriptFileSql;
 
 			if (!File.Exists(filePath))
 			{
-				filePath = Path.Combine(AppConstants.TemporaryFolder, "ixmerix_create_script.sql");
+				filePath = Path.Combine(AppConstants.TemporaryFolder, AppConstants.DBScriptFileSql);
 
 				if (!File.Exists(filePath))
 				{
-					throw new FileNotFoundException("File not found", "ixmerix_create_script.sql");
+					throw new FileNotFoundException("File not found", AppConstants.DBScriptFileSql);
 				}
 			}
 
@@ -174,15 +174,15 @@ namespace TaltaVik.Jobs
 
 		private static long ChuncksCount()
 		{
-			var filePath = "ixmerix_create_script.sql";
+			var filePath = AppConstants.DBScriptFileSql;
 
 			if (!File.Exists(filePath))
 			{
-				filePath = Path.Combine(AppConstants.TemporaryFolder, "ixmerix_create_script.sql");
+				filePath = Path.Combine(AppConstants.TemporaryFolder, AppConstants.DBScriptFileSql);
 
 				if (!File.Exists(filePath))
 				{
-					throw new FileNotFoundException("File not found", "ixmerix_create_script.sql");
+					throw new FileNotFoundException("File not found", AppConstants.DBScriptFileSql);
 				}
 			}
 
