@@ -15,7 +15,7 @@ namespace TaltaVik.Jobs
 {
 	internal sealed class RestoreDatabaseJob : IAsyncJob
 	{
-		public static readonly string JobName = $"{nameof(RestoreDatabaseJob)}";
+		public static readonly string JobName = nameof(RestoreDatabaseJob);
 		private const string DefaultDatabaseName = "Ixmerix";
 		private const string _jobDescription = "Database";
 
@@ -105,7 +105,7 @@ namespace TaltaVik.Jobs
 					messageNotifier.SetProgressStyle(ProgressBarStyle.Blocks);
 					messageNotifier.Notify(_jobDescription, string.Empty, 0);
 
-					context.FailedMessage = context.FailedMessage = $"Πρόβλημα κατά την δημιουργία της βάσης Ixmerix. {Environment.NewLine}{Environment.NewLine}{ex.Message}";
+					context.FailedMessage = $"Πρόβλημα κατά την δημιουργία της βάσης Ixmerix. {Environment.NewLine}{Environment.NewLine}{ex.Message}";
 					return JobStatus.Failed;
 				}
 
