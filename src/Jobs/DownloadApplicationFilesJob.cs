@@ -10,7 +10,7 @@ namespace TaltaVik.Jobs
 {
 	internal sealed class DownloadApplicationFilesJob : IAsyncJob
 	{
-		internal static readonly string JobName = $"{nameof(DownloadApplicationFilesJob)}";
+		internal static readonly string JobName = nameof(DownloadApplicationFilesJob);
 
 		private const string _jobDescription = "Εφαρμογή";
 
